@@ -241,7 +241,7 @@ public class DordevexRandomUMA : MonoBehaviour
             Debug.Log("Found new colour: " + name);
 
             // A fresh index is drawn for every shared colour, so clothing parts can differ.
-            int rndClothingColourIndex = Random.Range(0, ClothingColors.colors.Length - 1);
+            int rndClothingColourIndex = Random.Range(0, ClothingColors.colors.Length);
 
             // Skin, hair and eyes keep the values chosen in RandomiseAvatar.
             if (name != "Skin" && name != "Hair" && name != "Eyes")
