@@ -144,9 +144,9 @@ static class Program
         action.controllerId = 1;
         settings();
         Console.WriteLine(action.GetType().Name + ", " + what + ":");
+        Joystick joystick = (Joystick)ReInput.GetController(1);
         for (int frame = 0; frame < Input.Length && !action.Finished; frame++)
         {
-            Joystick joystick = (Joystick)ReInput.GetController(1);
             for (int axis = 0; axis < joystick.axes.Count; axis++)
                 joystick.axes[axis].input = Input[frame][axis];
             Engine.Step(FrameTime);
