@@ -29,7 +29,7 @@ public class DordevexSpawnUMACharacter : MonoBehaviour {
     {
         if (CharacterGameObject != null && SpawnPos != null)
         {
-            character = Instantiate(CharacterGameObject, SpawnPos.position, SpawnPos.rotation) as GameObject;
+            character = Instantiate(CharacterGameObject, SpawnPos.position, SpawnPos.rotation);
 
             if(PositionOnTerrain)
             {
